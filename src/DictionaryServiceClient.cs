@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using System;
 using GALREVAN.Dictionary.SysParams.Client.Configs;
 using Newtonsoft.Json;
-using GALREVAN.Framework.Common.Responses;
+using GALREVAN.Framework.ApiUtils.Responses;
 using GALREVAN.Dictionary.Models;
 
 namespace GALREVAN.Dictionary.SysParams.Client

@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using GALREVAN.Dictionary.Models;
-using GALREVAN.Framework.Common.Responses;
+using GALREVAN.Framework.ApiUtils.Responses;
 
 namespace GALREVAN.Dictionary.SysParams.Client
 {

@@ -5,8 +5,9 @@ using GALREVAN.Dictionary.SysParams.Client.Configs;
 namespace GALREVAN.Dictionary.SysParams.Client
 {
     /// <summary>
-    /// Registers the dictionary and sys-param settings as singletons and the client as scoped, so
-    /// each request scope gets its own client instance.
+    /// Registers the dictionary and sys-param settings as singletons and both clients
+    /// (ISysParamsServiceClient and the earlier IDictionaryServiceClient) as scoped, so each
+    /// request scope gets its own client instances.
     /// </summary>
     public static class ServiceCollectionExtensions
     {
@@ -24,6 +25,7 @@ namespace GALREVAN.Dictionary.SysParams.Client
             // call; sharing one instance across requests would mix application ids and
             // credentials.
             services.AddScoped<ISysParamsServiceClient, SysParamsServiceClient>();
+            services.AddScoped<IDictionaryServiceClient, DictionaryServiceClient>();
 
             return services;
         }

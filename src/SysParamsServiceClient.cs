@@ -265,6 +265,7 @@ namespace GALREVAN.Dictionary.SysParams.Client
                 // Cleared even if no key is set, so a credential from an earlier application never
                 // carries over.
                 Client.DefaultRequestHeaders.Remove("Authorization");
+                Client.DefaultRequestHeaders.Remove("X-PublicKey");
                 if (!string.IsNullOrEmpty(sysParamSetting.APIKey))
                 {
                     Client.DefaultRequestHeaders.Add("Authorization", sysParamSetting.APIKey ?? "");
@@ -275,9 +276,6 @@ namespace GALREVAN.Dictionary.SysParams.Client
                 }
                 else if (!string.IsNullOrEmpty(sysParamSetting.PublicKey))
                 {
-                    // X-PublicKey is only cleared in this branch, so a value from an earlier call
-                    // stays when a later call authenticates by API or basic key.
-                    Client.DefaultRequestHeaders.Remove("X-PublicKey");
                     Client.DefaultRequestHeaders.Add("X-PublicKey", sysParamSetting.PublicKey);
                     Client.DefaultRequestHeaders.Add("Authorization", "Bearer " + sysParamSetting.PublicKey);
                 }
@@ -285,6 +283,7 @@ namespace GALREVAN.Dictionary.SysParams.Client
             else
             {
                 Client.DefaultRequestHeaders.Remove("Authorization");
+                Client.DefaultRequestHeaders.Remove("X-PublicKey");
                 // Throws if defaultSetting is null, which happens when neither a per-application
                 // setting nor the registered default exists.
                 if (!string.IsNullOrEmpty(defaultSetting.APIKey))
@@ -297,7 +296,6 @@ namespace GALREVAN.Dictionary.SysParams.Client
                 }
                 else if (!string.IsNullOrEmpty(defaultSetting.PublicKey))
                 {
-                    Client.DefaultRequestHeaders.Remove("X-PublicKey");
                     Client.DefaultRequestHeaders.Add("X-PublicKey", defaultSetting.PublicKey);
                     Client.DefaultRequestHeaders.Add("Authorization", "Bearer " + defaultSetting.PublicKey);
                 }
