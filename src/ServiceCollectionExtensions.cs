@@ -14,12 +14,13 @@ namespace GALREVAN.Dictionary.SysParams.Client
         public static IServiceCollection RegisterDictionaryClientComponents(this IServiceCollection services, IConfiguration configuration)
         {
             // Binds the section once at startup; if the section is absent the bound value is null,
-            // and BuildUrl would then fail when no per-application setting exists.
+            // which a factory can register (an instance cannot), and BuildUrl would then fail when
+            // no per-application setting exists.
             var dictionarySetting = configuration.GetSection("DictionaryServiceSettings").Get<DictionaryServiceSettings>();
-            services.AddSingleton(typeof(DictionaryServiceSettings), dictionarySetting);
+            services.AddSingleton(typeof(DictionaryServiceSettings), _ => dictionarySetting!);
 
             var sysParamService = configuration.GetSection("SysParamServiceSettings").Get<SysParamServiceSettings>();
-            services.AddSingleton(typeof(SysParamServiceSettings), sysParamService);
+            services.AddSingleton(typeof(SysParamServiceSettings), _ => sysParamService!);
 
             // Scoped because BuildHttpClient rewrites default headers on the shared Client per
             // call; sharing one instance across requests would mix application ids and

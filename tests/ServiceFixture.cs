@@ -19,6 +19,8 @@ namespace GALREVAN.Dictionary.SysParams.Client.Tests
 
         public ServiceProvider Services { get; private set; } = null!;
 
+        public string Url { get; private set; } = null!;
+
         public async Task InitializeAsync()
         {
             var builder = WebApplication.CreateBuilder();
@@ -27,11 +29,11 @@ namespace GALREVAN.Dictionary.SysParams.Client.Tests
             _app.MapSysParams();
             await _app.StartAsync();
 
-            var url = _app.Urls.First();
+            Url = _app.Urls.First();
             var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
             {
-                ["DictionaryServiceSettings:ServiceBaseUrl"] = url,
-                ["SysParamServiceSettings:ServiceBaseUrl"] = url,
+                ["DictionaryServiceSettings:ServiceBaseUrl"] = Url,
+                ["SysParamServiceSettings:ServiceBaseUrl"] = Url,
             }).Build();
             Services = new ServiceCollection()
                 .AddSingleton<IConfiguration>(configuration)

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using GALREVAN.Dictionary.Models;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -137,6 +139,22 @@ namespace GALREVAN.Dictionary.SysParams.Client.Tests
 
             Assert.Null(await _client.FindSystemParameterByKey(other, "private"));
             Assert.Empty((await _client.GetSystemParameters(other)).Data!);
+        }
+
+        [Fact]
+        public async Task Registration_WithOnlyApplicationSections_UsesThem()
+        {
+            await Create("c", "own", "found");
+            var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
+            {
+                [$"{_applicationId}:ServiceBaseUrl"] = _fixture.Url,
+            }).Build();
+            var client = new ServiceCollection()
+                .AddSingleton<IConfiguration>(configuration)
+                .RegisterDictionaryClientComponents(configuration)
+                .BuildServiceProvider().CreateScope().ServiceProvider.GetRequiredService<ISysParamsServiceClient>();
+
+            Assert.Equal("found", (await client.FindSystemParameterByKey(_applicationId, "own")).Data!.Value);
         }
 
         [Fact]
