@@ -39,7 +39,7 @@ namespace GALREVAN.Dictionary.SysParams.Client
         /// </summary>
         public async Task<ResponsePagination<SysParamModel>> GetSystemParameters(Guid applicationId, [FromQuery] int page = 1, [FromQuery] int size = 20)
         {
-            var url = BuildUrl(applicationId, (baseUrl ?? "") + "");
+            var url = BuildUrl(applicationId, baseUrl);
             // Paging values are sent as given; no range check is made on page or size.
             url = $"{url}?page={page}&size={size}";
 
@@ -157,7 +157,7 @@ namespace GALREVAN.Dictionary.SysParams.Client
 
         public async Task<ResponseObject<SysParamModel>> CreateSystemParameter(Guid applicationId, SysParamRequestModel model)
         {
-            var url = BuildUrl(applicationId, (baseUrl ?? "") + "");
+            var url = BuildUrl(applicationId, baseUrl);
             BuildHttpClient(applicationId);
 
             // Model is sent as UTF-8 JSON; the result is null unless the response body has Data.
@@ -268,11 +268,11 @@ namespace GALREVAN.Dictionary.SysParams.Client
                 Client.DefaultRequestHeaders.Remove("X-PublicKey");
                 if (!string.IsNullOrEmpty(sysParamSetting.APIKey))
                 {
-                    Client.DefaultRequestHeaders.Add("Authorization", sysParamSetting.APIKey ?? "");
+                    Client.DefaultRequestHeaders.Add("Authorization", sysParamSetting.APIKey);
                 }
                 else if (!string.IsNullOrEmpty(sysParamSetting.BasicAuthKey))
                 {
-                    Client.DefaultRequestHeaders.Add("Authorization", sysParamSetting.BasicAuthKey ?? "");
+                    Client.DefaultRequestHeaders.Add("Authorization", sysParamSetting.BasicAuthKey);
                 }
                 else if (!string.IsNullOrEmpty(sysParamSetting.PublicKey))
                 {
@@ -288,11 +288,11 @@ namespace GALREVAN.Dictionary.SysParams.Client
                 // setting nor the registered default exists.
                 if (!string.IsNullOrEmpty(defaultSetting.APIKey))
                 {
-                    Client.DefaultRequestHeaders.Add("Authorization", defaultSetting.APIKey ?? "");
+                    Client.DefaultRequestHeaders.Add("Authorization", defaultSetting.APIKey);
                 }
                 else if (!string.IsNullOrEmpty(defaultSetting.BasicAuthKey))
                 {
-                    Client.DefaultRequestHeaders.Add("Authorization", defaultSetting.BasicAuthKey ?? "");
+                    Client.DefaultRequestHeaders.Add("Authorization", defaultSetting.BasicAuthKey);
                 }
                 else if (!string.IsNullOrEmpty(defaultSetting.PublicKey))
                 {
