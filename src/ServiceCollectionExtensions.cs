@@ -19,8 +19,8 @@ namespace GALREVAN.Dictionary.SysParams.Client
             var dictionarySetting = configuration.GetSection("DictionaryServiceSettings").Get<DictionaryServiceSettings>();
             services.AddSingleton(typeof(DictionaryServiceSettings), _ => dictionarySetting!);
 
-            var sysParamService = configuration.GetSection("SysParamServiceSettings").Get<SysParamServiceSettings>();
-            services.AddSingleton(typeof(SysParamServiceSettings), _ => sysParamService!);
+            var sysParamSetting = configuration.GetSection("SysParamServiceSettings").Get<SysParamServiceSettings>();
+            services.AddSingleton(typeof(SysParamServiceSettings), _ => sysParamSetting!);
 
             // Scoped because BuildHttpClient rewrites default headers on the shared Client per
             // call; sharing one instance across requests would mix application ids and

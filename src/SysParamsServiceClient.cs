@@ -18,7 +18,7 @@ namespace GALREVAN.Dictionary.SysParams.Client
         private readonly IConfiguration _configuration;
         private readonly DictionaryServiceSettings _dictionarySettings;
         private readonly SysParamServiceSettings _sysParamServiceSettings;
-        private string baseUrl = "/v1/sys-params";
+        private string _resourcePath = "/v1/sys-params";
 
         public SysParamsServiceClient(IConfiguration configuration,
             DictionaryServiceSettings dictionarySettings,
@@ -39,7 +39,7 @@ namespace GALREVAN.Dictionary.SysParams.Client
         /// </summary>
         public async Task<ResponsePagination<SysParamModel>> GetSystemParameters(Guid applicationId, [FromQuery] int page = 1, [FromQuery] int size = 20)
         {
-            var url = BuildUrl(applicationId, baseUrl);
+            var url = BuildUrl(applicationId, _resourcePath);
             // Paging values are sent as given; no range check is made on page or size.
             url = $"{url}?page={page}&size={size}";
 
@@ -63,7 +63,7 @@ namespace GALREVAN.Dictionary.SysParams.Client
         {
             // Category is concatenated unescaped, so characters such as '/' or '?' in it change
             // the requested path.
-            var url = BuildUrl(applicationId, baseUrl + "/" + category + "/params");
+            var url = BuildUrl(applicationId, _resourcePath + "/" + category + "/params");
             url = $"{url}?page={page}&size={size}";
 
             BuildHttpClient(applicationId);
@@ -82,7 +82,7 @@ namespace GALREVAN.Dictionary.SysParams.Client
 
         public async Task<ResponseObject<SysParamModel>> FindSystemParameter(Guid applicationId, Guid paramId)
         {
-            var url = BuildUrl(applicationId, $"{baseUrl}/{paramId}");
+            var url = BuildUrl(applicationId, $"{_resourcePath}/{paramId}");
             BuildHttpClient(applicationId);
             var response = await Client.GetAsync(url);
             var responseBody = await response.Content.ReadAsStringAsync();
@@ -104,7 +104,7 @@ namespace GALREVAN.Dictionary.SysParams.Client
         [Obsolete("Using method FindSystemParameterByKey instead.")]
         public async Task<ResponseObject<SysParamModel>> FindSystemParameter(Guid applicationId, string paramKey)
         {
-            var url = BuildUrl(applicationId, baseUrl + "/by-key/" + paramKey);
+            var url = BuildUrl(applicationId, _resourcePath + "/by-key/" + paramKey);
             BuildHttpClient(applicationId);
             var response = await Client.GetAsync(url);
             var responseBody = await response.Content.ReadAsStringAsync();
@@ -121,7 +121,7 @@ namespace GALREVAN.Dictionary.SysParams.Client
 
         public async Task<ResponseObject<SysParamModel>> FindSystemParameterByKey(Guid applicationId, string paramKey)
         {
-            var url = BuildUrl(applicationId, baseUrl + "/by-key/" + paramKey);
+            var url = BuildUrl(applicationId, _resourcePath + "/by-key/" + paramKey);
             BuildHttpClient(applicationId);
             var response = await Client.GetAsync(url);
             var responseBody = await response.Content.ReadAsStringAsync();
@@ -140,7 +140,7 @@ namespace GALREVAN.Dictionary.SysParams.Client
         {
             // The value goes into the path unescaped, so a value containing '/' or '?' alters the
             // request URL.
-            var url = BuildUrl(applicationId, baseUrl + "/by-value/" + paramValue);
+            var url = BuildUrl(applicationId, _resourcePath + "/by-value/" + paramValue);
             BuildHttpClient(applicationId);
             var response = await Client.GetAsync(url);
             var responseBody = await response.Content.ReadAsStringAsync();
@@ -157,7 +157,7 @@ namespace GALREVAN.Dictionary.SysParams.Client
 
         public async Task<ResponseObject<SysParamModel>> CreateSystemParameter(Guid applicationId, SysParamRequestModel model)
         {
-            var url = BuildUrl(applicationId, baseUrl);
+            var url = BuildUrl(applicationId, _resourcePath);
             BuildHttpClient(applicationId);
 
             // Model is sent as UTF-8 JSON; the result is null unless the response body has Data.
@@ -178,7 +178,7 @@ namespace GALREVAN.Dictionary.SysParams.Client
 
         public async Task<ResponseObject<SysParamModel>> UpdateSystemParameter(Guid applicationId, Guid paramId, SysParamRequestModel model)
         {
-            var url = BuildUrl(applicationId, $"{baseUrl}/{paramId}");
+            var url = BuildUrl(applicationId, $"{_resourcePath}/{paramId}");
             BuildHttpClient(applicationId);
 
             var content = new StringContent(JsonConvert.SerializeObject(model), Encoding.UTF8, "application/json");
@@ -197,7 +197,7 @@ namespace GALREVAN.Dictionary.SysParams.Client
 
         public async Task<ResponseObject<ResponseDelete>> DeleteSystemParameter(Guid applicationId, Guid paramId)
         {
-            var url = BuildUrl(applicationId, $"{baseUrl}/{paramId}");
+            var url = BuildUrl(applicationId, $"{_resourcePath}/{paramId}");
             BuildHttpClient(applicationId);
 
             var response = await Client.DeleteAsync(url);
@@ -219,7 +219,7 @@ namespace GALREVAN.Dictionary.SysParams.Client
         /// </summary>
         public async Task<ResponseDeleteMulti> DeleteManySystemParameter(Guid applicationId, Guid[] deleteIds)
         {
-            var url = BuildUrl(applicationId, baseUrl + "/delete/many");
+            var url = BuildUrl(applicationId, _resourcePath + "/delete/many");
             BuildHttpClient(applicationId);
 
             var content = new StringContent(JsonConvert.SerializeObject(deleteIds), Encoding.UTF8, "application/json");
