@@ -35,14 +35,13 @@ namespace GALREVAN.Dictionary.SysParams.Client
         {
             // The result must be an absolute address, since the Uri constructor throws on a
             // relative string.
-            var url  = new Uri($"{_settings.ServiceBaseUrl}/v1/sys-params/by-key/{paramKey}");
+            var url = new Uri($"{_settings.ServiceBaseUrl}/v1/sys-params/by-key/{paramKey}");
             BuildHttpClient(applicationId, _settings);
             var responseMessage = await Client.GetAsync(url);
             var responseJson = await responseMessage.Content.ReadAsStringAsync();
             // The body is parsed whatever the status code, so every answer is read as the same
             // response shape.
-            var response = JsonConvert.DeserializeObject<ResponseObject<SysParamModel>>(responseJson);
-            return response;
+            return JsonConvert.DeserializeObject<ResponseObject<SysParamModel>>(responseJson);
         }
 
         /// <summary>
